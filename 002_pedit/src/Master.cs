@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
@@ -35,6 +37,24 @@ namespace pedit
         {
             [return: MarshalAs(UnmanagedType.U1)]
             get { return m_node_dirs; }
+        }
+
+        /// <summary>
+        /// Master when the ini file exists; nodes when it has a line node=directory naming a
+        /// directory that exists.
+        /// </summary>
+        public void updateStatus()
+        {
+            m_file_exists = File.Exists(m_master_ini_path);
+            m_node_dirs   = false;
+            if (m_file_exists)
+            {
+                foreach (String line in File.ReadAllLines(m_master_ini_path))
+                {
+                    String dir = Module1.iniValue(line, "node");
+                    if (dir != null && Directory.Exists(dir)) { m_node_dirs = true; }
+                }
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -76,6 +77,25 @@ namespace pedit
                 filter = m_firmen_liste + "|" + m_firmen_liste + "|" + filter;
             }
             return filter;
+        }
+
+        /// <summary>
+        /// Server when the ini file exists; its lines firmenliste= and filterliste= name the
+        /// files that may be opened.
+        /// </summary>
+        public void updateStatus()
+        {
+            m_file_exists  = File.Exists(m_server_ini_path);
+            m_firmen_liste = null;
+            m_filter_liste = null;
+            if (m_file_exists)
+            {
+                foreach (String line in File.ReadAllLines(m_server_ini_path))
+                {
+                    m_firmen_liste = Module1.iniValue(line, "firmenliste") ?? m_firmen_liste;
+                    m_filter_liste = Module1.iniValue(line, "filterliste") ?? m_filter_liste;
+                }
+            }
         }
     }
 }

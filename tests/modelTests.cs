@@ -160,6 +160,7 @@ namespace pedit.tests
             Assert.True(m.saveAll(true));
 
             Assert.False(m.saveNeeded());
+            Assert.Equal(3 * (48 + Environment.NewLine.Length), new FileInfo(nam).Length);
             Assert.Equal(new[] { entry("Anna", "0101"), entry("Bob", "0301"), entry("Carl", "0201") },
                          File.ReadAllLines(nam));
             Assert.Equal(new[] { entry("0101", "Anna"), entry("0201", "Carl"), entry("0301", "Bob") },

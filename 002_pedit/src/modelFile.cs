@@ -78,16 +78,17 @@ namespace pedit
         }
 
         /// <summary>
-        /// Writes one entry a line; a failed write shows writeError.
+        /// Writes one entry a line, with no byte order mark before the first; a failed write shows
+        /// writeError.
         /// </summary>
         private bool write(String p_path, ArrayList p_entries, Encoding p_encoding)
         {
+            StringBuilder text = new StringBuilder();
+
+            foreach (recEntry entry in p_entries) { text.AppendLine(entry.Value); }
             try
             {
-                using (StreamWriter writer = new StreamWriter(p_path, false, p_encoding ?? Encoding.Default))
-                {
-                    foreach (recEntry entry in p_entries) { writer.WriteLine(entry.Value); }
-                }
+                File.WriteAllBytes(p_path, (p_encoding ?? Encoding.Default).GetBytes(text.ToString()));
             }
             catch (Exception e)
             {

@@ -120,7 +120,7 @@ using System.Runtime.InteropServices;
         [return: MarshalAs(UnmanagedType.U1)]
         public bool read()
         {
-            return read((Encoding)null);
+            return read(null);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -277,7 +277,6 @@ using System.Runtime.InteropServices;
         public void insertEntry(String p_name, String p_number, int p_row)
         {
             String msgString;
-            ResMan rm;
             int nrows;
             String searchName = p_name.PadRight(24) + p_number.PadRight(24);
 
@@ -290,12 +289,11 @@ using System.Runtime.InteropServices;
             }
             else
             {
-                rm = m_rm;
-                msgString = String.Format(rm.GetString("badInsertPosError"), p_row,nrows);
-                var msgString2 = rm.GetString("peditwError");
-                if (msgString2 != null)
+                msgString = String.Format(m_rm.GetString("badInsertPosError"), p_row,nrows);
+                var msgCaption = m_rm.GetString("peditwError");
+                if (msgCaption != null)
                 {
-                    MessageBox.Show(msgString, msgString2);
+                    MessageBox.Show(msgString, msgCaption);
                 }
                 else
                 {
@@ -307,7 +305,6 @@ using System.Runtime.InteropServices;
         public void deleteEntry(int p_row)
         {
             String msgString;
-            ResMan rm;
 
             int nrows = m_name_rnr_size;
             if (p_row >= 0 && p_row < nrows)
@@ -320,12 +317,11 @@ using System.Runtime.InteropServices;
             }
             else
             {
-                rm = m_rm;
-                msgString = String.Format(rm.GetString("badDeletePosError"), p_row, m_name_rnr_size);
-                var msgString2 = rm.GetString("peditwError");
-                if (msgString2 != null)
+                msgString = String.Format(m_rm.GetString("badDeletePosError"), p_row, m_name_rnr_size);
+                var msgCaption = m_rm.GetString("peditwError");
+                if (msgCaption != null)
                 {
-                    MessageBox.Show(msgString, msgString2);
+                    MessageBox.Show(msgString, msgCaption);
                 }
                 else
                 {

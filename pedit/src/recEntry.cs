@@ -88,18 +88,16 @@ namespace pedit
         public t9iComparer()
         {
             int i;
-            char[] tmpt9i;
             String tleft = " 012AaBbCc3DdEeFf4GgHhIi5JjKkLl6MmNnOo7PpQqRrSs8TtUuVv9WwXxYyZz";
             String tright = "001222222233333334444444555555566666667777777778888888999999999";
 
-            tmpt9i = new char[256];
-            trans = tmpt9i;
+            trans = new char[256];
 
             int loop = 0;
 
             do
             {
-                tmpt9i[loop] = '1';
+                trans[loop] = '1';
                 loop++;
             } while (loop < 256);
 
@@ -110,7 +108,7 @@ namespace pedit
             {
                 do
                 {
-                    trans[(int)tleft[i]] = tright[i];
+                    trans[tleft[i]] = tright[i];
                     i++;
                 } while (i < len);
             }
